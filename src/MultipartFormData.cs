@@ -25,16 +25,15 @@ namespace HttpRequest
 
                 if (!this[i].is_file)
                 {
-                    // Names and text values are ASCII-encoded, so any non-ASCII character becomes
-                    // '?'. Quotes inside a name are not escaped.
-                    body = body.Concat(Encoding.ASCII.GetBytes($"Content-Disposition: form-data; name=\"{this[i].name}\"\r\n\r\n"));
-                    body = body.Concat(Encoding.ASCII.GetBytes($"{this[i].value}\r\n"));
+                    // Quotes inside a name are not escaped.
+                    body = body.Concat(Encoding.UTF8.GetBytes($"Content-Disposition: form-data; name=\"{this[i].name}\"\r\n\r\n"));
+                    body = body.Concat(Encoding.UTF8.GetBytes($"{this[i].value}\r\n"));
                 }
                 else
                 {
                     var file = this[i].file_path;
                     var file_name = Path.GetFileName(file);
-                    body = body.Concat(Encoding.ASCII.GetBytes($"Content-Disposition: form-data; name=\"{this[i].name}\"; filename=\"{file_name}\"\r\n"));
+                    body = body.Concat(Encoding.UTF8.GetBytes($"Content-Disposition: form-data; name=\"{this[i].name}\"; filename=\"{file_name}\"\r\n"));
                     // The type is looked up from the file name's extension only, never from the
                     // file's content.
                     body = body.Concat(Encoding.ASCII.GetBytes($"Content-Type: {System.Web.MimeMapping.GetMimeMapping(file_name)}\r\n\r\n"));
