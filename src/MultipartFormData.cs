@@ -39,7 +39,7 @@ namespace HttpRequest
                     body = body.Concat(Encoding.ASCII.GetBytes($"Content-Type: {System.Web.MimeMapping.GetMimeMapping(file_name)}\r\n\r\n"));
                     // The whole file is read into memory when this runs, not when the element was
                     // added; a missing file throws here.
-                    body = body.Concat(System.IO.File.ReadAllBytes(file));
+                    body = body.Concat(File.ReadAllBytes(file));
                     body = body.Concat(Encoding.ASCII.GetBytes("\r\n"));
                 }
             }
@@ -54,7 +54,7 @@ namespace HttpRequest
             // Matches are collected into a snapshot first, so removing from this list during the
             // loop cannot skip elements. Index counts only same-named elements, in list order; -1
             // means all of them, and other out-of-range values do nothing.
-            var item = FindAll(x => x.name == name).ToList();
+            var item = FindAll(x => x.name == name);
             if (item == null) return;
             if(item.Count < 1) return;
             if(index == -1)
@@ -74,7 +74,7 @@ namespace HttpRequest
         }
         public void SetValue(String name,String value,int index = 0)
         {
-            var item = FindAll(x => x.name == name).ToList();
+            var item = FindAll(x => x.name == name);
             if (item == null) return;
             if (item.Count < 1) return;
             if (index == -1)
@@ -94,7 +94,7 @@ namespace HttpRequest
         }
         public void InsertBeforeValue(String name, String value, int index = 0)
         {
-            var item = FindAll(x => x.name == name).ToList();
+            var item = FindAll(x => x.name == name);
             if (item == null) return;
             if (item.Count < 1) return;
             if (index == -1)
@@ -108,7 +108,7 @@ namespace HttpRequest
         }
         public void InsertAfterValue(String name, String value, int index = 0)
         {
-            var item = FindAll(x => x.name == name).ToList();
+            var item = FindAll(x => x.name == name);
             if (item == null) return;
             if (item.Count < 1) return;
             if (index == -1)
